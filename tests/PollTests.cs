@@ -61,6 +61,14 @@ public sealed class PollTests : IClassFixture<ExampleHost>
         Assert.Contains(">0%</td>", page);
         Assert.Contains(">(1)</td>", page);
         Assert.Contains("Total Votes: 1", page);
+
+        using var browser = new HttpClient();
+        foreach (var image in new[] { ("Bar7.jpg", "image/jpeg"), ("Bar0.gif", "image/gif") })
+        {
+            string src = Regex.Match(page, "<img src='([^']*" + image.Item1 + ")'").Groups[1].Value;
+            var reply = browser.GetAsync(new Uri(new Uri(host.Url), src)).Result;
+            Assert.Equal(image.Item2, reply.Content.Headers.ContentType!.MediaType);
+        }
     }
 
     [Fact]
@@ -99,6 +107,14 @@ public sealed class PollTests : IClassFixture<ExampleHost>
     public void WithoutAKeyTheEvaluationNoticeShows()
     {
         Assert.Contains("<font color=#cc0000>Evaluation Version</font>", new Visitor(host).Open());
+    }
+
+    [Fact]
+    public void AKeyForAnOlderFarmIsRefusedOnSharePoint2019()
+    {
+        string page = new Visitor(host).Open("?wp=1&lk=AEQP-2-1-20000-1-0");
+        Assert.Contains("<br>No valid SP 2019 License Key", page);
+        Assert.Contains("<font color=#c00>Evaluation Version</font>", page);
     }
 
     [Fact]
