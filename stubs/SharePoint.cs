@@ -1,6 +1,8 @@
 // Stand-in for the parts of SharePoint Server that the web part and its editor call.
 // SharePoint can't run here; these classes let the code run on the example host (see README).
 using System;
+using System.Web.UI;
+using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 
 namespace Microsoft.SharePoint
@@ -38,5 +40,25 @@ namespace Microsoft.SharePoint.WebPartPages
     // A SharePoint page's web part manager.
     public class SPWebPartManager : WebPartManager
     {
+    }
+
+    // The tool pane: in edit mode it shows the editors of the web parts beside it.
+    public class ToolPane : Panel
+    {
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            if (WebPartManager.GetCurrentWebPartManager(Page).DisplayMode != WebPartManager.EditDisplayMode) return;
+            foreach (Control control in Parent.Controls)
+            {
+                WebPart part = control as WebPart;
+                if (part == null) continue;
+                foreach (EditorPart editor in part.CreateEditorParts())
+                {
+                    editor.WebPartToEdit = part;
+                    Controls.Add(editor);
+                }
+            }
+        }
     }
 }

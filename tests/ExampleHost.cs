@@ -67,21 +67,32 @@ public sealed class Visitor
     private readonly HttpClient client = new(new HttpClientHandler { CookieContainer = new CookieContainer() });
     private readonly string url;
 
-    public Visitor(ExampleHost host) => url = host.Url;
+    public Visitor(ExampleHost host)
+    {
+        url = host.Url;
+        client.DefaultRequestHeaders.UserAgent.ParseAdd("Mozilla/5.0 (X11; Linux x86_64) Chrome/120.0 Safari/537.36");
+    }
 
     public string Open(string query = "") => client.GetStringAsync(url + query).Result;
+
+    // Posts the page's form back with its hidden fields and these.
+    public string PostBack(string page, Dictionary<string, string> fields)
+    {
+        var form = Regex.Matches(page, "<input type=\"hidden\" name=\"([^\"]*)\" id=\"[^\"]*\" value=\"([^\"]*)\"")
+            .ToDictionary(m => m.Groups[1].Value, m => m.Groups[2].Value);
+        foreach (var field in fields) form[field.Key] = field.Value;
+        var action = WebUtility.HtmlDecode(Regex.Match(page, "<form method=\"post\" action=\"([^\"]*)\"").Groups[1].Value);
+        var reply = client.PostAsync(new Uri(new Uri(url), action), new FormUrlEncodedContent(form)).Result;
+        return reply.Content.ReadAsStringAsync().Result;
+    }
 
     // Chooses the answer (none when null) and presses the submit button.
     public string Vote(string query, string? answer)
     {
         string page = Open(query);
-        var form = Regex.Matches(page, "<input type=\"hidden\" name=\"([^\"]*)\" id=\"[^\"]*\" value=\"([^\"]*)\"")
-            .ToDictionary(m => m.Groups[1].Value, m => m.Groups[2].Value);
         var submit = Regex.Match(page, "type=\"submit\" name=\"([^\"]*)\" value=\"([^\"]*)\"");
-        form[submit.Groups[1].Value] = submit.Groups[2].Value;
-        if (answer != null) form[Regex.Match(page, "type=\"radio\" name=\"([^\"]*)\"").Groups[1].Value] = answer;
-        var action = WebUtility.HtmlDecode(Regex.Match(page, "<form method=\"post\" action=\"([^\"]*)\"").Groups[1].Value);
-        var reply = client.PostAsync(new Uri(new Uri(url), action), new FormUrlEncodedContent(form)).Result;
-        return reply.Content.ReadAsStringAsync().Result;
+        var fields = new Dictionary<string, string> { [submit.Groups[1].Value] = submit.Groups[2].Value };
+        if (answer != null) fields[Regex.Match(page, "type=\"radio\" name=\"([^\"]*)\"").Groups[1].Value] = answer;
+        return PostBack(page, fields);
     }
 }

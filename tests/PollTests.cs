@@ -118,6 +118,67 @@ public sealed class PollTests : IClassFixture<ExampleHost>
     }
 
     [Fact]
+    public void AWrongLicenseKeyIsReported()
+    {
+        string page = new Visitor(host).Open("?prop.LicenseKey=AEQP-1-2-3");
+        Assert.Contains("<br>Invalid License Key<br><b><a href='http://www.vendor.example/apps/page.asp?Q=5755'>", page);
+    }
+
+    [Fact]
+    public void ShowStandingsShowsTheResultsBesideTheFormOnceVotesExist()
+    {
+        string poll = "?piechart=0&prop.ShowStandings=true&ifr=" + NewPoll();
+        var visitor = new Visitor(host);
+        Assert.DoesNotContain("Total Votes", visitor.Open(poll));
+
+        new Visitor(host).Vote(poll, "Blue");
+        string page = visitor.Open(poll);
+        Assert.Contains("type=\"radio\"", page);
+        Assert.Contains("Total Votes: 1", page);
+    }
+
+    [Fact]
+    public void AnExpiredPollShowsItsResultsInsteadOfTheForm()
+    {
+        string poll = "?piechart=0&ifr=" + NewPoll();
+        string unvoted = new Visitor(host).Open(poll + "&prop.EndDate=01/01/2020");
+        Assert.Contains("Poll has expired", unvoted);
+        Assert.DoesNotContain("type=\"radio\"", unvoted);
+
+        new Visitor(host).Vote(poll, "Red");
+        string page = new Visitor(host).Open(poll + "&prop.EndDate=01/01/2020");
+        Assert.Contains("Total Votes: 1", page);
+        Assert.DoesNotContain("type=\"radio\"", page);
+
+        Assert.Contains("Poll Expiration Date Format Error: someday", new Visitor(host).Open(poll + "&prop.EndDate=someday"));
+    }
+
+    [Fact]
+    public void AnUnpublishedPartShowsOnlyInEditMode()
+    {
+        Assert.DoesNotContain("Which colour", new Visitor(host).Open("?prop.Published=false"));
+        Assert.Contains("Which colour", new Visitor(host).Open("?prop.Published=false&DisplayMode=Edit"));
+    }
+
+    [Fact]
+    public void EditModeShowsMyEditorWhoseResetPollEmptiesThePoll()
+    {
+        var voter = new Visitor(host);
+        Assert.Contains("Total Votes", voter.Vote("", "Green"));
+
+        var owner = new Visitor(host);
+        Assert.Contains("please choose an answer!", owner.Open());
+        string edit = owner.Open("?DisplayMode=Edit");
+        Assert.Contains("<span style='color:gray'>Poll ID=WelmeVan3f2c9a61_5b7e_4d</span>", edit);
+        Assert.DoesNotContain("please choose an answer!", edit);
+
+        string reset = Regex.Match(edit, "__doPostBack\\(&#39;([^&]*AEResetPoll)&#39;").Groups[1].Value;
+        owner.PostBack(edit, new Dictionary<string, string> { ["__EVENTTARGET"] = reset });
+        Assert.False(File.Exists(ExampleHost.PollFile("3f2c9a61_5b7e_4d")));
+        Assert.Contains("type=\"radio\"", voter.Open());
+    }
+
+    [Fact]
     public void TraceListsTheDiagnostics()
     {
         string page = new Visitor(host).Open("?AEtrace=1");
