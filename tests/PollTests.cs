@@ -27,7 +27,7 @@ public sealed class PollTests : IClassFixture<ExampleHost>
     [Fact]
     public void VotesAddUpAndAReturningVoterSeesTheResults()
     {
-        string poll = "?piechart=0&ifr=" + NewPoll();
+        string id = NewPoll(), poll = "?piechart=0&ifr=" + id;
         var first = new Visitor(host);
         string voted = first.Vote(poll, "Green");
         Assert.Contains("Total Votes: 1", voted);
@@ -38,7 +38,7 @@ public sealed class PollTests : IClassFixture<ExampleHost>
         Assert.DoesNotContain("type=\"radio\"", back);
 
         Assert.Contains("Total Votes: 2", new Visitor(host).Vote(poll, "Red"));
-        Assert.Equal("1;1;0", File.ReadAllText(ExampleHost.PollFile(poll.Substring(poll.IndexOf("ifr=") + 4))).Trim());
+        Assert.Equal("1;1;0", File.ReadAllText(ExampleHost.PollFile(id)).Trim());
     }
 
     [Fact]
