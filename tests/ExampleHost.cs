@@ -18,7 +18,6 @@ public sealed class ExampleHost : IDisposable
         var info = new ProcessStartInfo("bash", Path.Combine(Root, "example", "start"));
         info.Environment["PORT"] = port.ToString();
         info.Environment["FASTCGI_PORT"] = FreePort().ToString();
-        info.RedirectStandardOutput = true;
         start = Process.Start(info)!;
         Url = "http://127.0.0.1:" + port + "/Default.aspx";
         using var client = new HttpClient();
